@@ -83,8 +83,7 @@ public class SaveWrapper : MonoBehaviour
             // Strings are stored as Base64 in the document, so they have to be decoded here to
             // match SetString.
             if (jsonSave.GetField(ref ret, key)) {
-                ret = CloudSave_Utils.DecodeBase64(ret);
-                return ret;
+                return CloudSave_Utils.DecodeBase64(ret);
             }
 
             return defval;
@@ -256,9 +255,7 @@ public class SaveWrapper : MonoBehaviour
             return;
 
         // The whole document is rewritten each time, not only the changed keys.
-        string sSave = jsonSave.Print();
-
-        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString(wrapperSaveName, sSave);
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString(wrapperSaveName, jsonSave.Print());
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.Save();
     }
 }
