@@ -238,12 +238,12 @@ public class SaveWrapper : MonoBehaviour
         if (jsonSave)
             return;
 
-        string temp = String.Empty;
+        string storedSave = String.Empty;
         if (CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.HasKey(wrapperSaveName)) {
-            temp = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString(wrapperSaveName);
+            storedSave = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString(wrapperSaveName);
         }
-        if (temp.Length > 0) {
-            jsonSave = new JSONObject(temp);
+        if (storedSave.Length > 0) {
+            jsonSave = new JSONObject(storedSave);
         } else {
             jsonSave = new JSONObject(JSONObject.Type.OBJECT);
         }
